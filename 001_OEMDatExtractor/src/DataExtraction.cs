@@ -34,7 +34,7 @@ namespace OEMDatExtractor
                     XMLDecode xmlDecoder = new OEMDatExtractor.XMLDecode();
                     contents = xmlDecoder.Decrypt(oemDatContents, null);
 
-                    File.WriteAllText(Path.GetDirectoryName(pathToOemDat) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(pathToOemDat) + ".xml", contents);
+                    File.WriteAllText(Path.Combine(Path.GetDirectoryName(pathToOemDat), Path.GetFileNameWithoutExtension(pathToOemDat) + ".xml"), contents);
 
                 }
 
