@@ -143,15 +143,33 @@ namespace Tests
                 "app/destination.xml", DestinationXml,
                 "app/a.txt", "file a",
                 "app/sub/", null,
-                "app/sub/b.txt", "file b");
+                "app/sub/b.txt", "file b",
+                "app2/destination.xml", DestinationXml.Replace("/App<", "/App2<"),
+                "app2/c.txt", "file c");
             WriteOemDat(Configuration("<CustomInstallationFile>" + zip + "</CustomInstallationFile>"));
             string target = Path.Combine(folder, "target");
+            Directory.CreateDirectory(Path.Combine(target, "App"));
+            File.WriteAllText(Path.Combine(target, "App", "a.txt"), "installed before");
 
             RunProgram(oemDat, "ExtractCustomInstallationFileTo=" + target);
 
             Assert.Equal("file a", File.ReadAllText(Path.Combine(target, "App", "a.txt")));
             Assert.Equal("file b", File.ReadAllText(Path.Combine(target, "App", "sub", "b.txt")));
             Assert.False(File.Exists(Path.Combine(target, "App", "destination.xml")));
+            Assert.Equal("file c", File.ReadAllText(Path.Combine(target, "App2", "c.txt")));
+            Assert.False(Directory.Exists(Path.Combine(target, "App", "2")));
+        }
+
+        [Fact]
+        public void DocumentWithoutImageOrSplashAssembly_StillExtractsTheCustomInstallationFile()
+        {
+            string zip = ZipAsBase64("app/destination.xml", DestinationXml, "app/a.txt", "file a");
+            WriteOemDat(Configuration("<CustomInstallationFile>" + zip + "</CustomInstallationFile>"));
+            string target = Path.Combine(folder, "target");
+
+            RunProgram(oemDat, "ExtractImage", "ExtractSplashAssemblyTo=" + target, "ExtractCustomInstallationFileTo=" + target);
+
+            Assert.Equal("file a", File.ReadAllText(Path.Combine(target, "App", "a.txt")));
         }
 
         [Fact]

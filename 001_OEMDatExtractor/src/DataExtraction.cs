@@ -75,14 +75,20 @@ namespace OEMDatExtractor
         private static void ExtractImage(string pathToOemDat, XmlDocument xmlDocument)
         {
             LogTools.WriteLog(pathToOemDat);
-            byte[] imageBuffer = Convert.FromBase64String(xmlDocument.DocumentElement.SelectSingleNode("/configuration/PrintForm/Image").InnerText);
+            XmlNode imageNode = xmlDocument.DocumentElement.SelectSingleNode("/configuration/PrintForm/Image");
+            if (imageNode == null)
+            {
+                LogTools.WriteLog(pathToOemDat + " completed because there was no PrintForm/Image found in the oem.dat file.");
+                return;
+            }
+            byte[] imageBuffer = Convert.FromBase64String(imageNode.InnerText);
 
             LogTools.WriteLog("ImageBuffer has size: " + imageBuffer.Length);
 
             using (MemoryStream imageInputStream = new MemoryStream(imageBuffer))
             {
-                Image imageToAdd = Image.FromStream(imageInputStream);
-                using (FileStream stream = new FileStream(Path.Combine(Path.GetDirectoryName(pathToOemDat), Path.GetFileNameWithoutExtension(pathToOemDat) + ".png"), FileMode.CreateNew))
+                using (Image imageToAdd = Image.FromStream(imageInputStream))
+                using (FileStream stream = new FileStream(Path.Combine(Path.GetDirectoryName(pathToOemDat), Path.GetFileNameWithoutExtension(pathToOemDat) + ".png"), FileMode.Create))
                 {
                     imageToAdd.Save(stream, ImageFormat.Png);
                     stream.Flush();
@@ -96,6 +102,11 @@ namespace OEMDatExtractor
         {
             LogTools.WriteLog(pathToInstalledDirectory);
             XmlNode escapingPropertyNode = xmlDocument.DocumentElement.SelectSingleNode("/configuration/SplashPictureAssembly");
+            if (escapingPropertyNode == null)
+            {
+                LogTools.WriteLog(pathToInstalledDirectory + " completed because there was no SplashPictureAssembly found in the oem.dat file.");
+                return;
+            }
             byte[] assemblyBuffer = Convert.FromBase64String(escapingPropertyNode.InnerText);
 
             LogTools.WriteLog("AssemblyBuffer has size: " + assemblyBuffer.Length);

@@ -47,6 +47,7 @@ namespace OEMDatExtractor
                     try
                     {
                         File.Delete(fileName);
+                        Directory.Delete(Path.GetDirectoryName(fileName));
                     }
                     catch (Exception ex)
                     {
@@ -102,7 +103,8 @@ namespace OEMDatExtractor
         private void ExtractingFilesOrDirectoriesToDestination(string pathToDestinationXml, string pathWhereToCopyFiles, ZipArchiveEntry entry)
         {
             LogTools.WriteLog("started.");
-            if (Path.GetDirectoryName(entry.FullName).StartsWith(pathToDestinationXml, StringComparison.InvariantCultureIgnoreCase))
+            string entryDirectory = Path.GetDirectoryName(entry.FullName);
+            if (pathToDestinationXml.Length == 0 || String.Equals(entryDirectory, pathToDestinationXml, StringComparison.InvariantCultureIgnoreCase) || entryDirectory.StartsWith(pathToDestinationXml + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase))
             {
                 string destinationName = null;
 
@@ -130,7 +132,7 @@ namespace OEMDatExtractor
                     {
                         LogTools.WriteLog("Extracting the file " + entry.FullName + " to " + destinationName);
                         Directory.CreateDirectory(Path.GetDirectoryName(destinationName));
-                        entry.ExtractToFile(destinationName);
+                        entry.ExtractToFile(destinationName, true);
                     }
                 }
                 catch (Exception ex)
@@ -160,8 +162,11 @@ namespace OEMDatExtractor
                 {
                     if (String.Equals(Path.GetFileName(entry.FullName), "destination.xml", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        XDocument doc = XDocument.Load(entry.Open());
-                        resultList.Add(doc, Path.GetDirectoryName(entry.FullName));
+                        using (Stream entryStream = entry.Open())
+                        {
+                            XDocument doc = XDocument.Load(entryStream);
+                            resultList.Add(doc, Path.GetDirectoryName(entry.FullName));
+                        }
                     }
                 }
 
