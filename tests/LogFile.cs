@@ -5,26 +5,31 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// lblinstall.log in the temp folder, which turns logging on while it exists. Both LogTools keep
-    /// a path once found and write to it again, so the collection removes the file at its end too.
+    /// lblinstall.log in the temp folder, or in the folder above the program's, which turns logging
+    /// on while it exists. Both LogTools keep a path once found and write to it again, so the
+    /// collection removes the one in the temp folder at its end too.
     /// </summary>
     public sealed class LogFile : IDisposable
     {
         public static readonly string PathInTemp = Path.Combine(Path.GetTempPath(), "lblinstall.log");
+        public static readonly string PathAboveTheProgram = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "lblinstall.log"));
 
-        public LogFile()
+        private readonly string path;
+
+        public LogFile(string path = null)
         {
-            File.WriteAllText(PathInTemp, "");
+            this.path = path ?? PathInTemp;
+            File.WriteAllText(this.path, "");
         }
 
         public string Read()
         {
-            return File.ReadAllText(PathInTemp);
+            return File.ReadAllText(path);
         }
 
         public void Dispose()
         {
-            File.Delete(PathInTemp);
+            File.Delete(path);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -95,6 +96,34 @@ namespace Tests
                 Assert.Equal(2, lines.Length);
                 Assert.Contains("Logging.WriteLogEx - installer step done", lines[1]);
             }
+        }
+
+        [Fact]
+        public void LogAboveTheProgramsFolder_IsWrittenByBothPartsWhenTheTempFolderHasNone()
+        {
+            // As a program started from its folder sees it, the base directory ends with a separator.
+            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar };
+            AppDomain domain = AppDomain.CreateDomain("program", null, setup);
+            using (LogFile log = new LogFile(LogFile.PathAboveTheProgram))
+            {
+                try
+                {
+                    domain.DoCallBack(LogFromBothParts);
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                }
+
+                Assert.Contains("Logging.WriteLogEx - installer step done", log.Read());
+                Assert.Contains("The file missing/OEM.dat does not exists.", log.Read());
+            }
+        }
+
+        private static void LogFromBothParts()
+        {
+            Logging.WriteLogEx("installer step done");
+            typeof(OEMDatExtractor.Program).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "missing/OEM.dat" } });
         }
     }
 }

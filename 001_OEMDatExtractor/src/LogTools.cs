@@ -42,7 +42,7 @@ namespace OEMDatExtractor
                 return;
             }
 
-            logLocation = Path.Combine(Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory).FullName, LogFileName);
+            logLocation = Path.Combine(Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)).FullName, LogFileName);
             if (File.Exists(logLocation))
             {
                 logFile = logLocation;

@@ -64,9 +64,7 @@ namespace Utils.NET
                 DirectoryInfo parent;
 
                 currentFolder = AppDomain.CurrentDomain.BaseDirectory;
-                // When BaseDirectory ends with a separator, GetParent returns that same directory
-                // rather than its parent.
-                parent = Directory.GetParent(currentFolder);
+                parent = Directory.GetParent(currentFolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
 
                 fileNameFromExecutingFolderCandidate = Path.Combine(parent.FullName, logFileName);
                 fullFileNameFromExecutingFolderCandidate = Path.GetFullPath(fileNameFromExecutingFolderCandidate);
