@@ -31,7 +31,7 @@ namespace OEMDatExtractor
                 using (StreamReader reader = new StreamReader(pathToOemDat))
                 {
                     string oemDatContents = reader.ReadToEnd();
-                    XMLDecode xmlDecoder = new OEMDatExtractor.XMLDecode();
+                    XMLDecode xmlDecoder = new XMLDecode();
                     contents = xmlDecoder.Decrypt(oemDatContents, null);
 
                     File.WriteAllText(Path.Combine(Path.GetDirectoryName(pathToOemDat), Path.GetFileNameWithoutExtension(pathToOemDat) + ".xml"), contents);
@@ -101,21 +101,18 @@ namespace OEMDatExtractor
         private static void ExtractSplashAssembly(string pathToInstalledDirectory, XmlDocument xmlDocument)
         {
             LogTools.WriteLog(pathToInstalledDirectory);
-            XmlNode escapingPropertyNode = xmlDocument.DocumentElement.SelectSingleNode("/configuration/SplashPictureAssembly");
-            if (escapingPropertyNode == null)
+            XmlNode splashAssemblyNode = xmlDocument.DocumentElement.SelectSingleNode("/configuration/SplashPictureAssembly");
+            if (splashAssemblyNode == null)
             {
                 LogTools.WriteLog(pathToInstalledDirectory + " completed because there was no SplashPictureAssembly found in the oem.dat file.");
                 return;
             }
-            byte[] assemblyBuffer = Convert.FromBase64String(escapingPropertyNode.InnerText);
+            byte[] assemblyBuffer = Convert.FromBase64String(splashAssemblyNode.InnerText);
 
             LogTools.WriteLog("AssemblyBuffer has size: " + assemblyBuffer.Length);
-            if (!string.IsNullOrEmpty(escapingPropertyNode.InnerText))
+            if (!string.IsNullOrEmpty(splashAssemblyNode.InnerText))
             {
-                using (MemoryStream assemblyInputStream = new MemoryStream(assemblyBuffer))
-                {
-                    File.WriteAllBytes(Path.Combine(pathToInstalledDirectory, "oemSplash.dll"), assemblyBuffer);
-                }
+                File.WriteAllBytes(Path.Combine(pathToInstalledDirectory, "oemSplash.dll"), assemblyBuffer);
             }
 
             LogTools.WriteLog(pathToInstalledDirectory + " completed");
