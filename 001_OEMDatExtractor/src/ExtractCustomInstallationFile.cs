@@ -15,13 +15,13 @@ namespace OEMDatExtractor
             LogTools.WriteLog("started pathToInstalledDirectory:" + pathToInstalledDirectory);
             try
             {
-                XmlNode escapingPropertyNode = xmlDocument.DocumentElement.SelectSingleNode("/configuration/CustomInstallationFile");
-                if (escapingPropertyNode == null)
+                XmlNode customInstallationFileNode = xmlDocument.DocumentElement.SelectSingleNode("/configuration/CustomInstallationFile");
+                if (customInstallationFileNode == null)
                 {
                     LogTools.WriteLog(pathToInstalledDirectory + " completed because there was no ExtractCustomInstallationFile found in the oem.dat file.");
                     return;
                 }
-                string innerText = escapingPropertyNode.InnerText;
+                string innerText = customInstallationFileNode.InnerText;
                 byte[] fileBuffer = Convert.FromBase64String(innerText);
 
                 LogTools.WriteLog("CustomInstallationBuffer has size: " + fileBuffer.Length);
@@ -71,13 +71,13 @@ namespace OEMDatExtractor
 
                 LogTools.WriteLog("There are " + archive.Entries.Count + " file in the zip archive.");
 
-                foreach (var tempValues in destinationsForEachDestiantionXmlFile)
+                foreach (var destinationXmlFile in destinationsForEachDestiantionXmlFile)
                 {
-                    var pathToDestinationXml = tempValues.Value;
+                    var pathToDestinationXml = destinationXmlFile.Value;
 
-                    string pathWhereToCopyFiles = GetDestinationPathForFile(tempValues.Key, pathToInstalledDirectory);
+                    string pathWhereToCopyFiles = GetDestinationPathForFile(destinationXmlFile.Key, pathToInstalledDirectory);
 
-                    LogTools.WriteLog("Currenly extracting the files that are part of the " + tempValues.Value + "\\destination.xml");
+                    LogTools.WriteLog("Currenly extracting the files that are part of the " + destinationXmlFile.Value + "\\destination.xml");
                     if (pathWhereToCopyFiles != null)
                     {
                         foreach (ZipArchiveEntry entry in archive.Entries)
@@ -193,7 +193,7 @@ namespace OEMDatExtractor
                             XElement innerElement = rootElement.Element("DestinationFolderPath");
                             if (innerElement != null && innerElement.Value != null)
                             {
-                                return GetValueToReturn(pathToInstalledDirectory, innerElement);
+                                return ExpandDestinationFolderPath(pathToInstalledDirectory, innerElement);
                             }
                         }
                     }
@@ -211,7 +211,7 @@ namespace OEMDatExtractor
             }
         }
 
-        private string GetValueToReturn(string pathToInstalledDirectory, XElement innerElement)
+        private string ExpandDestinationFolderPath(string pathToInstalledDirectory, XElement innerElement)
         {
             LogTools.WriteLog("started.");
             string sourceExpression = innerElement.Value;
@@ -221,12 +221,12 @@ namespace OEMDatExtractor
                 sourceExpression = Replace(sourceExpression, @"$TargetDir$", pathToInstalledDirectory, StringComparison.OrdinalIgnoreCase);
             }
 
-            foreach (var specialFolder in Enum.GetValues(typeof(Environment.SpecialFolder)))
+            foreach (Environment.SpecialFolder specialFolder in Enum.GetValues(typeof(Environment.SpecialFolder)))
             {
                 string specialFolderToReplace = "$" + specialFolder + "$";
                 if (sourceExpression.IndexOf(specialFolderToReplace, 0, StringComparison.CurrentCultureIgnoreCase) != -1)
                 {
-                    string replaceWith = Environment.GetFolderPath((Environment.SpecialFolder)specialFolder);
+                    string replaceWith = Environment.GetFolderPath(specialFolder);
                     LogTools.WriteLog("Replacing the value for the " + specialFolder + " with " + replaceWith + " in the destination " + sourceExpression);
                     sourceExpression = Replace(sourceExpression, specialFolderToReplace, replaceWith, StringComparison.OrdinalIgnoreCase);
                 }
