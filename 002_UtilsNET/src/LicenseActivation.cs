@@ -14,7 +14,7 @@ namespace Utils.NET
 {
     public static class LicenseActivation
     {
-        private static readonly int max_Path = 260;
+        private static readonly int maxPath = 260;
 
         /// <summary>
         /// Releases a licence key. Returns 0 on success, -2 to -5 for the listed service faults, -1
@@ -29,21 +29,20 @@ namespace Utils.NET
         {
             LogTools.WriteLog(String.Format("Started with parameters ({0}, {1})", MaskLicenseKey(licenseKey), url));
 
-            String errorReceived = Marshal.PtrToStringAnsi(pointerToErrorMessage);
             // Clearing the whole buffer first means that outcomes without a fault return an empty
             // string.
-            Marshal.Copy(new byte[max_Path], 0, pointerToErrorMessage, max_Path);
+            Marshal.Copy(new byte[maxPath], 0, pointerToErrorMessage, maxPath);
 
             // This setting is process-wide, so every HTTPS connection in the process then accepts
             // only certificates without policy errors.
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
 
             byte[] result = new byte[0];
             int resultValue = 0;
 
             BasicHttpBinding binding = new BasicHttpBinding();
-            // Int32.MaxValue, which removes the binding's default 64 KB receive limit.
-            binding.MaxReceivedMessageSize = 2147483647;
+            // Removes the binding's default 64 KB receive limit.
+            binding.MaxReceivedMessageSize = Int32.MaxValue;
             EndpointAddress endpointAddress = new EndpointAddress(url);
 
             // An https address needs transport security, because the default mode accepts only
@@ -77,7 +76,7 @@ namespace Utils.NET
                         {
                             LogTools.WriteLog(String.Format("Calling LicenseActivationClient.Deactivate({0})", MaskLicenseKey(licenseKey)));
                             client.Deactivate(inputData);
-                            LogTools.WriteLog(String.Format("Calling LicenseActivationClient.Deactivate successfull", ""));
+                            LogTools.WriteLog("Calling LicenseActivationClient.Deactivate successfull");
                         }
                         else
                         {
@@ -87,7 +86,7 @@ namespace Utils.NET
                 }
                 catch (FaultException<ActivationFault> ex)
                 {
-                    result = System.Text.Encoding.UTF8.GetBytes(ex.Detail.ErrorMessage);
+                    result = Encoding.UTF8.GetBytes(ex.Detail.ErrorMessage);
 
                     LogTools.WriteLog(String.Format("Calling LicenseActivationClient.Deactivate failed. Reason: {0}", ex.Detail.ErrorMessage));
 
@@ -125,7 +124,7 @@ namespace Utils.NET
 
             // Copies at most 259 bytes so that the last byte of the cleared buffer stays zero. For
             // example, a 300-byte message is cut to 259 bytes.
-            Marshal.Copy(result, 0, pointerToErrorMessage, Math.Min(result.Length, max_Path - 1));
+            Marshal.Copy(result, 0, pointerToErrorMessage, Math.Min(result.Length, maxPath - 1));
             LogTools.WriteLog(String.Format("Returning value {0}", resultValue));
 
             return resultValue;
