@@ -31,9 +31,8 @@ namespace Utils.NET
                     String className = method.DeclaringType.Name;
                     File.AppendAllText(logFile, String.Format("{0} {1} - {2}.{3} - {4}{5}", DateTime.Now.ToString(), assemblyName, className, methodName, messageToLog, Environment.NewLine));
                 }
-                catch (Exception ex)
+                catch
                 {
-                    ;
                 }
             }
         }
